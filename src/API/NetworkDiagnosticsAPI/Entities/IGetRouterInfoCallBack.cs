@@ -1,0 +1,7 @@
+namespace NetworkDiagnosticsAPI.Entities
+{
+    public interface IGetRouterInfoCallBack
+    {
+        void FindComplete(RouterInfo[] routerInfo);
+    }
+}

@@ -1,0 +1,10 @@
+namespace NetworkDiagnosticsAPI.Entities
+{
+    public enum WLANPowerState
+    {
+        WLANPowerStateUnknown = 0,
+        WLANPowerStateOn = 1,
+        WLANPowerStateOff = 2,
+
+    }
+}
