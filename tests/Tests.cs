@@ -15,7 +15,7 @@ public class Tests : IGetRouterInfoCallBack
 
     public Tests() => Shell("echo RUNNING >Dhcp; echo RUNNING >Dnscache");
 
-    public void FindComplete(RouterInfo[] routerInfo) => found.SetResult(routerInfo);
+    void IGetRouterInfoCallBack.FindComplete(RouterInfo[] routerInfo) => found.SetResult(routerInfo);
 
     static void Shell(string command) => Process.Start("sh", $"-c \"cd $NETWORK_STATE; {command}\"").WaitForExit();
 
