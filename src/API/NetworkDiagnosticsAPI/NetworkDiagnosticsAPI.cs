@@ -172,7 +172,7 @@ namespace NetworkDiagnosticsAPI
             {
                 return new Ping().Send(host, 1000).Status == IPStatus.Success;
             }
-            catch (PingException)
+            catch
             {
                 return false;
             }
