@@ -156,6 +156,10 @@ namespace NetworkDiagnosticsAPI
 
         static NetworkInterface Lan => Adapters.FirstOrDefault(n => n.NetworkInterfaceType == NetworkInterfaceType.Ethernet);
 
+        static string lan;
+
+        static string LanName => lan = Lan?.Name ?? lan;
+
         static RegistryKey Settings => Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Internet Settings");
 
         static string Run(string file, string arguments)
@@ -262,13 +266,13 @@ namespace NetworkDiagnosticsAPI
             : !IsIPAddressValid() && !RenewIP() ? RenewIPFailed
             : AutoFixLAN();
 
-        public bool IsLANExist() => Lan != null;
+        public bool IsLANExist() => LanName != null;
 
-        public bool IsLANEnabled() => IsEnabled(Lan?.Name);
+        public bool IsLANEnabled() => IsEnabled(LanName);
 
-        public bool EnableLAN() => SetAdmin(Lan?.Name, "enabled");
+        public bool EnableLAN() => SetAdmin(LanName, "enabled");
 
-        public bool DisableLAN() => SetAdmin(Lan?.Name, "disabled");
+        public bool DisableLAN() => SetAdmin(LanName, "disabled");
 
         public Int64 AutoFixLAN() => !EnableLAN() ? EnableLANFailed : !IsCablePlugIn() ? CableNotPlugIn : Internet();
 
