@@ -114,7 +114,7 @@ namespace NetworkDiagnosticsAPI
 
         bool DisableWWAN();
 
-        bool GetWWANPowerState(out WWANPowerState wlanPowerState);
+        bool GetWWANPowerState(out WWANPowerState wwanPowerState);
 
         bool TurnOnWWANPower();
 
@@ -156,9 +156,9 @@ namespace NetworkDiagnosticsAPI
 
         static NetworkInterface Lan => Adapters.FirstOrDefault(n => n.NetworkInterfaceType == NetworkInterfaceType.Ethernet);
 
-        static string lan;
+        static string _lanName;
 
-        static string LanName => lan = Lan?.Name ?? lan;
+        static string LanName => _lanName = Lan?.Name ?? _lanName;
 
         static RegistryKey Settings => Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Internet Settings");
 
@@ -304,7 +304,7 @@ namespace NetworkDiagnosticsAPI
 
         public bool DisableWWAN() => throw new NotImplementedException();
 
-        public bool GetWWANPowerState(out WWANPowerState wlanPowerState) => throw new NotImplementedException();
+        public bool GetWWANPowerState(out WWANPowerState wwanPowerState) => throw new NotImplementedException();
 
         public bool TurnOnWWANPower() => throw new NotImplementedException();
 
